@@ -21,7 +21,7 @@ public class ContinueButton : MonoBehaviour {
 
 				string stagescore = PlayerPrefs.GetString("CurrentStageScore", "none");
 
-				if (stagescore == "Stage1Score"){
+				if (stagescore == "Stage1Score" || stagescore == "none"){
 					stagescore = "Stage2Score";
 				}
 				else if (stagescore == "Stage2Score"){

@@ -424,7 +424,7 @@ public class GameLogic : MonoBehaviour
 			if (BGMstarttimer <= 0)
 			{
 				string stage = PlayerPrefs.GetString("CurrentStageScore");
-				if (stage == "Stage1Score" || stage == "Stage2Score" || stage == "Stage3Score")
+				if (stage == "Stage1Score" || stage == "Stage2Score" || stage == "Stage3Score" || stage == "")
 				{
 					GameObject.Find("SoundManager").GetComponent<SoundBoard>().PlayBGM("BGM1to3");
 				}
@@ -1163,6 +1163,7 @@ public class GameLogic : MonoBehaviour
 				stack[grid[newItemindex]].transform.position = new Vector3(xrng,yrng,zrng);
 				stack[grid[newItemindex]].GetComponent<CubeLogic>().index = newItemindex;
 				stack[grid[newItemindex]].GetComponent<CubeLogic>().state = CubeLogic.CubeState.CUBE_SPAWN;
+				stack[grid[newItemindex]].GetComponent<CubeLogic>().RandomizeColour();
 				iTween.Stop(stack[grid[newItemindex]]);
 			}
 			for (int i = 0; i < blockstomove; i++)

@@ -32,6 +32,7 @@ public class OptionsKnobs : MonoBehaviour {
             Vector2 tempvec = gameObject.GetComponent<OTSprite>().position;
             if (tempvec.x < xmin) gameObject.GetComponent<OTSprite>().position = new Vector2(xmin, tempvec.y);
             else if (tempvec.x > xmax) gameObject.GetComponent<OTSprite>().position = new Vector2(xmax, tempvec.y);
+            tempvec = gameObject.GetComponent<OTSprite>().position;
 
             if (tempvec.y != yheight) gameObject.GetComponent<OTSprite>().position = new Vector2(tempvec.x, yheight);
 
