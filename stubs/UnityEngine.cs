@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public List<Component> components = new List<Component>();
 		public bool active = true;
-		public bool kept;
+		internal bool kept;
 		public readonly Transform transform;
 		bool prefab;
 

@@ -30,7 +30,7 @@ namespace UnityEngine
 	// Kept in one plain file, read on first use: a line a key, "i", "f" or "s", the key and the value, by tabs
 	public static class PlayerPrefs
 	{
-		public static string file = "playerprefs.txt";
+		const string file = "playerprefs.txt";
 		static Dictionary<string, object> values;
 
 		static Dictionary<string, object> Values
