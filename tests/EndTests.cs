@@ -110,14 +110,9 @@ public class EndTests : Play
 			tints.Add(Find("HighlightCube").renderer.material.GetColor("_TintColor").a);
 			star.Add(Find("Star").renderer.material.color.a);
 		}
-		Assert.Equal((0.1f, 0.55f), (tints.Min(), tints.Max()), new Near());
-		Assert.Equal((0f, 1f), (star.Min(), star.Max()), new Near());
-	}
-
-	class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
-	{
-		public bool Equals((float, float) a, (float, float) b) { return System.Math.Abs(a.Item1 - b.Item1) < 0.02f && System.Math.Abs(a.Item2 - b.Item2) < 0.02f; }
-		public int GetHashCode((float, float) a) { return 0; }
+		Assert.InRange(tints.Min(), 0.09f, 0.11f);
+		Assert.InRange(tints.Max(), 0.54f, 0.56f);
+		Assert.True(star.Min() < 0.02f && star.Max() > 0.98f);
 	}
 
 	static float Length(Vector3 v)
