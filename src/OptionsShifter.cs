@@ -35,6 +35,8 @@ public class OptionsShifter : MonoBehaviour {
 
 	public void SetPositions () {
 
+		if (PlayerPrefs.GetInt("ShowOptions") == shown) //not a change of the pref: a panel is coming in, and the options make way
+			PlayerPrefs.SetInt("ShowOptions", 0);
 		shown = PlayerPrefs.GetInt("ShowOptions");
 
 		for (int i = 0; i < options.Length; i++)

@@ -83,15 +83,20 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void CreditsSlideInAndOutInTheMenuAndThePauseMenu()
+	public void CreditsSlideInAndOutInTheMenuAndThePauseMenuAndMoveTheOptionsOutOfTheWay()
 	{
+		string[] options = { "OptionsBG", "OptionsVolumeKnob", "OptionsSFXKnob", "OptionsBackButton" };
 		Start("mainmenu");
 		Type("wait 1");
 		Assert.Equal(-951f, Sprite("MainCreditsScreen").position.x);
-		Type("click CreditsButton", "wait 70");
+		Type("click OptionsButton", "wait 90", "click CreditsButton", "wait 90");
 		Assert.Equal((0f, 0f), (Sprite("MainCreditsScreen").position.x, Sprite("MainCreditsScreen").position.y));
-		Type("click MainCreditsScreen", "wait 70");
+		Assert.Equal(new[] { 800f, 890f, 765f, 650f }, options.Select(n => Sprite(n).position.y));
+		Type("click MainCreditsScreen", "wait 70", "click OptionsButton", "wait 90");
 		Assert.Equal(-951f, Sprite("MainCreditsScreen").position.x);
+		Assert.Equal(0f, Sprite("OptionsBG").position.y);
+		Type("click ConfirmationButton", "wait 90");
+		Assert.Equal((0f, 800f), (Sprite("ConfirmationBG").position.y, Sprite("OptionsBG").position.y));
 
 		Start("main");
 		Type("wait 300", "key escape", "click PauseCreditsButton", "wait 70");
