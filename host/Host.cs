@@ -10,12 +10,13 @@ using UnityEngine;
 public static class Host
 {
 	public static TextWriter output = Console.Out;
+	static bool layers; // `main layers`: every main scene of the run shifts layers instead of turning the block
 
 	public static void Main(string[] args)
 	{
-		if (!Start(args.Length > 0 ? args[0] : "logo"))
+		if (!Start(args.Length > 0 ? args : new[] { "logo" }))
 		{
-			Console.Error.WriteLine("usage: dotnet run -- [logo|mainmenu|main]");
+			Console.Error.WriteLine("usage: dotnet run -- [logo|mainmenu|main [layers]]");
 			return;
 		}
 		string line;
@@ -23,8 +24,10 @@ public static class Host
 		PlayerPrefs.Save();
 	}
 
-	public static bool Start(string scene)
+	public static bool Start(params string[] args)
 	{
+		string scene = args[0];
+		layers = args.Length > 1 && args[1] == "layers";
 		Engine.Reset();
 		Application.levels["logo"] = LogoScene;
 		Application.levels["mainmenu"] = MainMenuScene;
@@ -91,6 +94,8 @@ public static class Host
 		GameLogic game = GameObject.Find("GameObject")?.GetComponent<GameLogic>();
 		if (p.Length != 3 || p.Min() < 0 || game == null)
 			return GameObject.Find(name);
+		if (p[0] >= game.x || p[1] >= game.y || p[2] >= game.z)
+			return null;
 		int stack = game.grid[game.GetIndex(p[0], p[1], p[2])];
 		return stack == -1 ? null : game.stack[stack];
 	}
@@ -109,6 +114,10 @@ public static class Host
 		GameLogic game = GameObject.Find("GameObject")?.GetComponent<GameLogic>();
 		if (game == null || game.grid == null)
 			return;
+		output.WriteLine("camera " + P(GameObject.Find("Main Camera").transform.position));
+		GameObject highlight = GameObject.Find("HighlightCube"), star = GameObject.Find("Star");
+		output.WriteLine("HighlightCube " + P(highlight.transform.position) + " alpha " + F(highlight.renderer.material.GetColor("_TintColor").a));
+		output.WriteLine("Star " + P(star.transform.position) + " alpha " + F(star.renderer.material.color.a));
 		// The two faces that the camera sees: x=0 from the far end to the corner, then z=0
 		for (int y = game.y - 1; y >= 0; y--)
 		{
@@ -130,6 +139,11 @@ public static class Host
 	static string F(float f)
 	{
 		return f.ToString("0.##", CultureInfo.InvariantCulture);
+	}
+
+	static string P(Vector3 v)
+	{
+		return F(v.x) + "," + F(v.y) + "," + F(v.z);
 	}
 
 	static GameObject Make(string name, float x, float y)
@@ -263,7 +277,7 @@ public static class Host
 		logic.purpleicon = new Texture2D("purpleicon");
 		logic.pointicon = new Texture2D("pointicon");
 		logic.ticksound = new AudioClip("tick");
-		logic.userotate = true;
+		logic.userotate = !layers;
 		// The scene's block is a cube of 5: the turns' index sums and the 125 cubes of the intro need it
 		logic.z = 5;
 

@@ -91,7 +91,7 @@ public class EndTests : Play
 	}
 
 	[Fact]
-	public void CameraTurnsTheHighlightCubePulsesAndTheStarTwinkles()
+	public void CameraTurnsTheHighlightCubeFollowsTheMouseAndPulsesAndTheStarTwinkles()
 	{
 		Start("main");
 		Type("wait 300");
@@ -102,13 +102,15 @@ public class EndTests : Play
 		Assert.NotEqual(from, camera.position);
 		Assert.Equal(Length(from - origin), Length(camera.position - origin), 3);
 
+		Assert.Equal("no 9,9,9", Type("drag 9,9,9 5 0", "enter 0,2,3").Trim());
+		Assert.StartsWith("0,2,3 alpha ", Shown("HighlightCube").Single());
 		var tints = new System.Collections.Generic.List<float>();
 		var star = new System.Collections.Generic.List<float>();
 		for (int i = 0; i < 200; i++)
 		{
 			Type("wait 1");
-			tints.Add(Find("HighlightCube").renderer.material.GetColor("_TintColor").a);
-			star.Add(Find("Star").renderer.material.color.a);
+			tints.Add(float.Parse(Shown("HighlightCube").Single().Split(' ')[2]));
+			star.Add(float.Parse(Shown("Star").Single().Split(' ')[2]));
 		}
 		Assert.InRange(tints.Min(), 0.09f, 0.11f);
 		Assert.InRange(tints.Max(), 0.54f, 0.56f);

@@ -101,8 +101,7 @@ public class StageTests : Play
 	[Fact]
 	public void WithRotationOffQAEDShiftTheLayers()
 	{
-		Start("main");
-		Game.userotate = false;
+		Host.Start("main", "layers");
 		Type("wait 300");
 		Assert.Equal((null, "LayerKeys"), (Find("RotateKeys"), Find("LayerKeys")?.name));
 		foreach (string key in new[] { "q", "a", "e", "d" })
