@@ -110,11 +110,11 @@ public class CameraLogic : MonoBehaviour {
 
 	void Moving(){
 
-		if (angle > 10){
-			transform.RotateAround(origin, axis, 10);
-			angle -= 10;
+		if (Mathf.Abs(angle) > 10){
+			transform.RotateAround(origin, axis, 10 * angle / Mathf.Abs(angle));
+			angle -= 10 * angle / Mathf.Abs(angle);
 		}
-		else if (angle > 0){
+		else if (angle != 0){
 			transform.RotateAround(origin, axis, angle);
 			angle = 0;
 		}

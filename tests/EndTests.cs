@@ -115,6 +115,10 @@ public class EndTests : Play
 		Assert.InRange(tints.Min(), 0.09f, 0.11f);
 		Assert.InRange(tints.Max(), 0.54f, 0.56f);
 		Assert.True(star.Min() < 0.02f && star.Max() > 0.98f);
+
+		Start("main");
+		Type("wait 300", "key k", "wait 12");
+		Assert.Equal("-8,-8,-4", Shown("camera").Single());
 	}
 
 	static float Length(Vector3 v)
