@@ -103,7 +103,7 @@ public class CameraLogic : MonoBehaviour {
 			targetlocation = Side.FRONTLEFT_BACKRIGHT;
 		}
 		else if (Input.GetKeyDown("l")){
-			RotY(90);
+			RotY(-90);
 			targetlocation = Side.FRONTRIGHT_BACKLEFT;
 		}
 	}

@@ -119,6 +119,9 @@ public class EndTests : Play
 		Start("main");
 		Type("wait 300", "key k", "wait 12");
 		Assert.Equal("-8,-8,-4", Shown("camera").Single());
+		Start("main");
+		Type("wait 300", "key l", "wait 12");
+		Assert.Equal("12,8,-8", Shown("camera").Single());
 	}
 
 	static float Length(Vector3 v)
