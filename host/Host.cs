@@ -48,14 +48,14 @@ public static class Host
 			return true;
 		if (w.Length > 1 && w[0] != "wait" && w[0] != "key" && target == null)
 			output.WriteLine("no " + w[1]);
-		else if (w[0] == "wait")
+		else if (w[0] == "wait" && w.Length > 1)
 			Frames(int.Parse(w[1]));
-		else if (w[0] == "key")
+		else if (w[0] == "key" && w.Length > 1)
 		{
 			Input.keysDown.Add(w[1].ToLowerInvariant());
 			Frames(1);
 		}
-		else if (w[0] == "click" || w[0] == "drag")
+		else if ((w[0] == "click" || w[0] == "drag" && w.Length > 3) && target != null)
 		{
 			target.SendMessage("OnMouseDown");
 			Frames(1);
@@ -68,9 +68,9 @@ public static class Host
 			target.SendMessage("OnMouseUp");
 			Frames(1);
 		}
-		else if (w[0] == "enter")
+		else if (w[0] == "enter" && target != null)
 			target.SendMessage("OnMouseEnter");
-		else if (w[0] == "exit")
+		else if (w[0] == "exit" && target != null)
 			target.SendMessage("OnMouseExit");
 		else if (w[0] == "show")
 			Show();
@@ -92,7 +92,7 @@ public static class Host
 	{
 		int[] p = name.Split(',').Select(s => int.TryParse(s, out int v) ? v : -1).ToArray();
 		GameLogic game = GameObject.Find("GameObject")?.GetComponent<GameLogic>();
-		if (p.Length != 3 || p.Min() < 0 || game == null)
+		if (p.Length != 3 || p.Min() < 0 || game == null || game.grid == null)
 			return GameObject.Find(name);
 		if (p[0] >= game.x || p[1] >= game.y || p[2] >= game.z)
 			return null;

@@ -76,6 +76,7 @@ public class CameraLogic : MonoBehaviour {
 		switch (cameralocation) {
 
 			case Side.FRONTLEFT_FRONTRIGHT:
+			default:
 
 				Front();
 			break;

@@ -25,9 +25,10 @@ public class FullScreenButton : MonoBehaviour {
     void OnMouseDown()
     {
         GameObject.Find("SoundManager").GetComponent<SoundBoard>().PlaySound(SoundBoard.SoundType.MENUBUTTONPRESS);
-        Screen.fullScreen = !Screen.fullScreen;
+        bool fullscreen = !Screen.fullScreen; //Screen.fullScreen itself changes only at the frame's end
+        Screen.fullScreen = fullscreen;
 
-        if (Screen.fullScreen == true)
+        if (fullscreen == true)
         {
             gameObject.GetComponent<OTSprite>().frameIndex = 1;
         }

@@ -624,20 +624,20 @@ public class GameLogic : MonoBehaviour
 						}
 					}
 				}
+				countdowntext.active = true;
+				countdowntextbg.active = true;
+				if (cleared)
+				{
+					countdowntext.GetComponent<OTTextSprite>().text = "Cleared!";
+				}
+				else
+				{
+					countdowntext.GetComponent<OTTextSprite>().text = "Time Up";
+				}
+				countdowntext.GetComponent<OTTextSprite>().size = new Vector2(1.3f,1.3f);
+				iTween.ScaleFrom(countdowntext, iTween.Hash("x",2f, "y",2f, "time",0.5f));
+				iTween.MoveTo(countdowntextbg,iTween.Hash("x",-1907.059, "transition","easeInExpo", "time",2f));
 			}
-			countdowntext.active = true;
-			countdowntextbg.active = true;
-			if (cleared)
-			{
-				countdowntext.GetComponent<OTTextSprite>().text = "Cleared!";
-			}
-			else
-			{
-				countdowntext.GetComponent<OTTextSprite>().text = "Time Up";
-			}
-			countdowntext.GetComponent<OTTextSprite>().size = new Vector2(1.3f,1.3f);
-			iTween.ScaleFrom(countdowntext, iTween.Hash("x",2f, "y",2f, "time",0.5f));
-			iTween.MoveTo(countdowntextbg,iTween.Hash("x",-1907.059, "transition","easeInExpo", "time",2f));
 			
 			if (destroyremainder >= 0) // Destroy remainder blocks
 			{
@@ -1150,12 +1150,12 @@ public class GameLogic : MonoBehaviour
 			for (int i = 0; i < blockstomove; i++)
 			{
 				inactiveblocks[i].active = true;
-				xrng = UnityEngine.Random.Range(0, x-1);
-				zrng = UnityEngine.Random.Range(0, z-1);
+				xrng = UnityEngine.Random.Range(0, x);
+				zrng = UnityEngine.Random.Range(0, z);
 				while (grid[GetIndex(xrng,yrng,zrng)] != -1)
 				{
-					xrng = UnityEngine.Random.Range(0, x-1);
-					zrng = UnityEngine.Random.Range(0, z-1);
+					xrng = UnityEngine.Random.Range(0, x);
+					zrng = UnityEngine.Random.Range(0, z);
 				}
 				//drop cube
 				int newItemindex = GetIndex(xrng,yrng,zrng);
@@ -2018,43 +2018,43 @@ public class GameLogic : MonoBehaviour
 					switch(clearaction)
 					{
 						case Action.ACTION_A:
-							if (apressed == clearvalue)
+							if (apressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_D:
-							if (dpressed == clearvalue)
+							if (dpressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_E:
-							if (epressed == clearvalue)
+							if (epressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_F:
-							if (fpressed == clearvalue)
+							if (fpressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_S:
-							if (spressed == clearvalue)
+							if (spressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_W:
-							if (wpressed == clearvalue)
+							if (wpressed >= clearvalue)
 							{
 								won = true;
 							}
 							break;
 						case Action.ACTION_SWAP:
-							if (swaps == clearvalue)
+							if (swaps >= clearvalue)
 							{
 								won = true;
 							}

@@ -25,6 +25,6 @@ public class Hover : MonoBehaviour {
 
     void OnMouseExit()
     {
-        gameObject.GetComponent<OTSprite>().frameIndex--;
+        gameObject.GetComponent<OTSprite>().frameIndex = 0;
     }
 }

@@ -33,7 +33,7 @@ public class Hover2 : MonoBehaviour {
     {
         if (PlayerPrefs.GetInt("ShowDesc") == 0)
         {
-            gameObject.GetComponent<OTSprite>().frameIndex--;
+            gameObject.GetComponent<OTSprite>().frameIndex = 0;
         }
     }
 }

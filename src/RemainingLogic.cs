@@ -17,6 +17,7 @@ public class RemainingLogic : MonoBehaviour {
         {
             ParticleSystem clearedinst = (ParticleSystem)Instantiate(cleared, transform.position, Quaternion.identity);
             clearedinst.Emit(clearedinst.particleCount * GameObject.Find("GameObject").GetComponent<GameLogic>().combonumber * 10);
+            Destroy(this);
         }
 	}
 }

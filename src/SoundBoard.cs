@@ -32,10 +32,12 @@ public class SoundBoard : MonoBehaviour {
 
 	void Awake () {
 
-		//Only one SoundManager, kept across scene loads
-		if (GameObject.Find("SoundManager") != gameObject) {
-			Destroy(gameObject);
-			return;
+		//Only one SoundManager, kept across scene loads: a board that is already awake stays
+		foreach (SoundBoard board in FindObjectsOfType(typeof(SoundBoard))) {
+			if (board.sfx != null) {
+				Destroy(gameObject);
+				return;
+			}
 		}
 		DontDestroyOnLoad(gameObject);
 

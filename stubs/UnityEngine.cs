@@ -31,6 +31,11 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 		}
 
+		public static Object[] FindObjectsOfType(System.Type type)
+		{
+			return GameObject.scene.Where(g => g.active).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			((GameObject)target).kept = true;

@@ -16,6 +16,8 @@ public class EndTests : Play
 		Assert.Null(Find("ResultText"));
 		Type("wait 320");
 		Assert.Equal(("Your score: 630", "Level cleared!"), (Text("ResultText"), Text("ResultHighScoreText")));
+		Assert.Equal(-1907.059f, Sprite("Countdownbg").position.x, 2);
+		Assert.Single(GameObject.scene, g => g.name == "Particles(Clone)" && g.transform.position.Equals(Find("Remaining").transform.position));
 		Type("wait 60");
 		Assert.Equal(2, Sprite("ResultRating").frameIndex);
 
@@ -103,6 +105,7 @@ public class EndTests : Play
 		Assert.Equal(Length(from - origin), Length(camera.position - origin), 3);
 
 		Assert.Equal("no 9,9,9", Type("drag 9,9,9 5 0", "enter 0,2,3").Trim());
+		Assert.StartsWith("commands:", Type("click"));
 		Assert.StartsWith("0,2,3 alpha ", Shown("HighlightCube").Single());
 		var tints = new System.Collections.Generic.List<float>();
 		var star = new System.Collections.Generic.List<float>();
@@ -119,6 +122,8 @@ public class EndTests : Play
 		Start("main");
 		Type("wait 300", "key k", "wait 12");
 		Assert.Equal("-8,-8,-4", Shown("camera").Single());
+		Type("key i", "wait 12");
+		Assert.Equal("-8,8,-8", Shown("camera").Single());
 		Start("main");
 		Type("wait 300", "key l", "wait 12");
 		Assert.Equal("12,8,-8", Shown("camera").Single());

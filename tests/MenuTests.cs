@@ -23,7 +23,7 @@ public class MenuTests : Play
 		Type("wait 1");
 		Assert.Equal(-1500f, Sprite("MainMenuBar").position.x);
 		Assert.Equal(1000f, Sprite("OptionsButton").position.y);
-		string sliding = Type("enter OptionsButton", "wait 130");
+		string sliding = Type("enter OptionsButton", "exit OptionsButton", "wait 130");
 		Assert.Equal(3, sliding.Split("sound whoosh").Length - 1);
 		Assert.DoesNotContain("MENUHOVER", sliding);
 		Assert.Equal((0f, -250f), (Sprite("MainMenuBar").position.x, Sprite("OptionsButton").position.y));
@@ -38,6 +38,11 @@ public class MenuTests : Play
 		PlayerPrefs.SetInt("ShowDesc", 0);
 		Assert.Contains("sound MENUHOVER", Type("enter CreditsButton"));
 		Assert.Equal(1, Sprite("CreditsButton").frameIndex);
+		PlayerPrefs.SetInt("ShowDesc", 1);
+		Type("wait 1");
+		PlayerPrefs.SetInt("ShowDesc", 0);
+		Type("exit CreditsButton");
+		Assert.Equal(0, Sprite("CreditsButton").frameIndex);
 	}
 
 	[Fact]

@@ -10,6 +10,7 @@ public class RuleTests : Play
 	[InlineData("Stage1Score", Opening, "3", false, 0)] // block total 9
 	[InlineData("Stage2Score", Opening, "0", true, 3)]  // block red 3, rated by time
 	[InlineData("Stage3Score", "wait 300;drag 0,1,3 0 5;wait 610;drag 0,1,3 0 5;wait 610;drag 0,1,3 0 5;wait 610", "3", true, 0)] // action swap 3
+	[InlineData("Stage3Score", "wait 300;drag 0,1,3 0 5;wait 610;drag 0,1,3 0 5;wait 610;drag 0,1,3 0 5;drag 1,1,0 0 5;wait 1200", "3", true, 0)] // a fourth swap before the third is seen
 	[InlineData("Stage4Score", Opening, "0", true, 1)]  // points 600, rated by points
 	public void ObjectivesAreMetByTheirKindAndRatedByTimeOrPoints(string stage, string moves, string remaining, bool won, int stars)
 	{

@@ -74,6 +74,7 @@ public class StageTests : Play
 		List<GameObject> back = cleared.Where(c => c.active).ToList();
 		Assert.InRange(back.Count, 2, 4);
 		Assert.Contains(back, c => c.GetComponent<CubeLogic>().cubecolour != colours[cleared.IndexOf(c)]);
+		Assert.Contains(back, c => c.transform.position.x == Game.x - 1 || c.transform.position.z == Game.z - 1);
 	}
 
 	[Fact]
