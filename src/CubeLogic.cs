@@ -174,7 +174,7 @@ public class CubeLogic : MonoBehaviour {
 		
 			GameObject g2 = GameObject.Find("HighlightCube");
 
-			g2.transform.position = new Vector3((int)transform.position.x, (int)transform.position.y, (float)((int)transform.position.z));
+			g2.transform.position = new Vector3((int)transform.position.x, (int)transform.position.y, (int)transform.position.z);
 		}
 
 		if (dropheight > 0.005f)
@@ -340,7 +340,7 @@ public class CubeLogic : MonoBehaviour {
 		currentframe = swapframes;
 
 		collider.enabled = false;
-		interpolation = (swappos - transform.position)/(float)swapframes;
+		interpolation = (swappos - transform.position)/swapframes;
 
 		//Change position of cube in front
 		if (!behind){

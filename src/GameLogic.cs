@@ -682,11 +682,11 @@ public class GameLogic : MonoBehaviour
 	
 	public int GetX(int index)
 	{
-		return (int)(index/(y*z));
+		return index/(y*z);
 	}
 	public int GetY(int index)
 	{
-		return (int)((index/z)%y);
+		return (index/z)%y;
 	}
 	public int GetZ(int index)
 	{
@@ -1183,61 +1183,61 @@ public class GameLogic : MonoBehaviour
 		{
 			configLayout += lines[i].Trim();
 		}
-		string[] clear = lines[26].ToString().Split(new char[] {' '});
-		if (clear[0].ToString().Trim() == "block")
+		string[] clear = lines[26].Split(new char[] {' '});
+		if (clear[0].Trim() == "block")
 		{
 			clearcondition = ClearCondition.CLEAR_BLOCKS;
-			if (clear[1].ToString().Trim() == "blue")
+			if (clear[1].Trim() == "blue")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_BLUE;
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = blueicon;
 			}
-			else if (clear[1].ToString().Trim() == "red")
+			else if (clear[1].Trim() == "red")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_RED;
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = redicon;
 			}
-			else if (clear[1].ToString().Trim() == "yellow")
+			else if (clear[1].Trim() == "yellow")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_YELLOW;
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = yellowicon;
 			}
-			else if (clear[1].ToString().Trim() == "green")
+			else if (clear[1].Trim() == "green")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_GREEN;
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = greenicon;
 			}
-			else if (clear[1].ToString().Trim() == "purple")
+			else if (clear[1].Trim() == "purple")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_PURPLE;
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = purpleicon;
 			}
-			else if (clear[1].ToString().Trim() == "diamond")
+			else if (clear[1].Trim() == "diamond")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_DIAMOND;
 			}
-			else if (clear[1].ToString().Trim() == "brick")
+			else if (clear[1].Trim() == "brick")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_BRICK;
 			}
-			else if (clear[1].ToString().Trim() == "total")
+			else if (clear[1].Trim() == "total")
 			{
 				clearcolour = CubeLogic.CubeColour.CUBE_COLOUR_TOTAL;
 			}
-			clearvalue = int.Parse(clear[2].ToString().Trim());
-			if (lines[28].ToString().Trim() == "time")
+			clearvalue = int.Parse(clear[2].Trim());
+			if (lines[28].Trim() == "time")
 			{
-				clearlevel1 = int.Parse(lines[29].ToString().Trim());
-				clearlevel2 = int.Parse(lines[30].ToString().Trim());
-				clearlevel3 = int.Parse(lines[31].ToString().Trim());
+				clearlevel1 = int.Parse(lines[29].Trim());
+				clearlevel2 = int.Parse(lines[30].Trim());
+				clearlevel3 = int.Parse(lines[31].Trim());
 				SetMarkers();
 				clearrating = Rating.RATING_TIME;
 			}
-			else if (lines[28].ToString().Trim() == "points")
+			else if (lines[28].Trim() == "points")
 			{
-				clearlevel1 = int.Parse(lines[29].ToString().Trim());
-				clearlevel2 = int.Parse(lines[30].ToString().Trim());
-				clearlevel3 = int.Parse(lines[31].ToString().Trim());
+				clearlevel1 = int.Parse(lines[29].Trim());
+				clearlevel2 = int.Parse(lines[30].Trim());
+				clearlevel3 = int.Parse(lines[31].Trim());
 				GameObject.Find("ObjectiveIcon").GetComponent<OTSprite>().texture = pointicon;
 				clearrating = Rating.RATING_POINTS;
 			}
@@ -1246,57 +1246,57 @@ public class GameLogic : MonoBehaviour
 				clearrating = Rating.RATING_NONE;
 			}
 		}
-		else if (clear[0].ToString().Trim() == "action")
+		else if (clear[0].Trim() == "action")
 		{
 			clearcondition = ClearCondition.CLEAR_ACTIONS;
-			if (clear[1].ToString().Trim() == "A")
+			if (clear[1].Trim() == "A")
 			{
 				clearaction = Action.ACTION_A;
 			}
-			else if (clear[1].ToString().Trim() == "W")
+			else if (clear[1].Trim() == "W")
 			{
 				clearaction = Action.ACTION_W;
 			}
-			else if (clear[1].ToString().Trim() == "S")
+			else if (clear[1].Trim() == "S")
 			{
 				clearaction = Action.ACTION_S;
 			}
-			else if (clear[1].ToString().Trim() == "E")
+			else if (clear[1].Trim() == "E")
 			{
 				clearaction = Action.ACTION_E;
 			}
-			else if (clear[1].ToString().Trim() == "D")
+			else if (clear[1].Trim() == "D")
 			{
 				clearaction = Action.ACTION_D;
 			}
-			else if (clear[1].ToString().Trim() == "F")
+			else if (clear[1].Trim() == "F")
 			{
 				clearaction = Action.ACTION_F;
 			}
-			else if (clear[1].ToString().Trim() == "swap")
+			else if (clear[1].Trim() == "swap")
 			{
 				clearaction = Action.ACTION_SWAP;
 			}
-			clearvalue = int.Parse(clear[2].ToString().Trim());
+			clearvalue = int.Parse(clear[2].Trim());
 			clearrating = Rating.RATING_NONE;
 		}
-		else if (clear[0].ToString().Trim() == "points")
+		else if (clear[0].Trim() == "points")
 		{
 			clearcondition = ClearCondition.CLEAR_POINTS;
-			clearvalue = int.Parse(clear[1].ToString().Trim());
-			if (lines[28].ToString().Trim() == "time")
+			clearvalue = int.Parse(clear[1].Trim());
+			if (lines[28].Trim() == "time")
 			{
-				clearlevel1 = int.Parse(lines[29].ToString().Trim());
-				clearlevel2 = int.Parse(lines[30].ToString().Trim());
-				clearlevel3 = int.Parse(lines[31].ToString().Trim());
+				clearlevel1 = int.Parse(lines[29].Trim());
+				clearlevel2 = int.Parse(lines[30].Trim());
+				clearlevel3 = int.Parse(lines[31].Trim());
 				SetMarkers();
 				clearrating = Rating.RATING_TIME;
 			}
-			else if (lines[28].ToString().Trim() == "points")
+			else if (lines[28].Trim() == "points")
 			{
-				clearlevel1 = int.Parse(lines[29].ToString().Trim());
-				clearlevel2 = int.Parse(lines[30].ToString().Trim());
-				clearlevel3 = int.Parse(lines[31].ToString().Trim());
+				clearlevel1 = int.Parse(lines[29].Trim());
+				clearlevel2 = int.Parse(lines[30].Trim());
+				clearlevel3 = int.Parse(lines[31].Trim());
 				clearrating = Rating.RATING_POINTS;
 			}
 			else

@@ -64,9 +64,9 @@ public class RotateLogic : MonoBehaviour {
 	void Start () {
 
 
-        origin.x = (float)(2); //this trial is a centre of 5, 5, 5 area
-        origin.y = (float)(2);
-        origin.z = (float)(2);
+        origin.x = 2; //this trial is a centre of 5, 5, 5 area
+        origin.y = 2;
+        origin.z = 2;
         userotate = GameObject.Find("GameObject").GetComponent<GameLogic>().userotate;
         extracount = 0;
 
