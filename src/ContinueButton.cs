@@ -51,7 +51,6 @@ public class ContinueButton : MonoBehaviour {
 		fadeout = true;
 
 		string stagescore = PlayerPrefs.GetString("CurrentStageScore", "none");
-		string currentbgm = GameObject.Find("SoundManager").GetComponent<SoundBoard>().GetCurrentBGM();
 
 		if (stagescore == "Stage3Score")
 			GameObject.Find("SoundManager").GetComponent<SoundBoard>().PlaySound(SoundBoard.SoundType.CONTINUE_BUTTON);

@@ -24,16 +24,14 @@ public class CreditsButton : MonoBehaviour {
 
     void OnMouseDown()
     {
-        GameObject objmove = CreditsScreen;
-
-        if (objmove.GetComponent<OptionsShifter>() != null)
+        if (CreditsScreen.GetComponent<OptionsShifter>() != null)
         {
-            objmove.GetComponent<OptionsShifter>().SetPositions();
-            objmove.GetComponent<OptionsShifter>().MoveOptions();
+            CreditsScreen.GetComponent<OptionsShifter>().SetPositions();
+            CreditsScreen.GetComponent<OptionsShifter>().MoveOptions();
         }
 
         
-        iTween.MoveTo(objmove,
+        iTween.MoveTo(CreditsScreen,
         iTween.Hash("x", originalpos.x, "y", originalpos.y, "transition", "easeInExpo", "time", 1f));
 
         

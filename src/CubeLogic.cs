@@ -250,8 +250,6 @@ public class CubeLogic : MonoBehaviour {
 
 	void Selecting(){
 
-		GameObject go = GameObject.Find("GameObject");
-
 		prevmousepos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 15.0f);
 		state = CubeState.CUBE_SELECTED;
 	}

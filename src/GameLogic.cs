@@ -920,9 +920,7 @@ public class GameLogic : MonoBehaviour
 			if (selected[0] != -1 && selected[1] != -1)
 			{
 				
-				int temp0 = grid[selected[0]];
-				int temp1 = grid[selected[1]];
-				if (temp0 != -1 && temp1 != -1) 
+				if (grid[selected[0]] != -1 && grid[selected[1]] != -1) 
 				{
 					stack[grid[selected[0]]].GetComponent<CubeLogic>().state = CubeLogic.CubeState.CUBE_SWAP;
 					stack[grid[selected[1]]].GetComponent<CubeLogic>().state = CubeLogic.CubeState.CUBE_SWAP;
@@ -1126,8 +1124,7 @@ public class GameLogic : MonoBehaviour
 			{
 				for (int k = 0; k < z; k++) 
 				{
-					int temp = grid[GetIndex(i, y-1, k)];
-					if (temp != -1) 
+					if (grid[GetIndex(i, y-1, k)] != -1) 
 					{
 						maxheightreached = true;
 					}
@@ -1751,7 +1748,6 @@ public class GameLogic : MonoBehaviour
 			for (int i = 0; i < z; i++)
 			{
 				int emptyindex = -1;
-				int start = y-1;
 				int jj = 0;
 				for (int j = 0; j < y; j++)
 				{
@@ -1815,10 +1811,6 @@ public class GameLogic : MonoBehaviour
 		{
 			return false;
 		}
-		bool destroyed = false;
-		bool first = false;
-		bool colour = false;
-		int groupnumber = 0;
 		HashSet<int> destroypos = new HashSet<int>();
 		for (int k = 0; k < z; k++) //Z while X is locked to 0
 		{

@@ -30,8 +30,6 @@ public class WallHandler : MonoBehaviour {
         
         if (updatewalls == true)
         {
-            GameObject cube = GameObject.Find("Cube");
-
             if (dir == 0)
             {
                 leftwall.active = true;
