@@ -415,9 +415,9 @@ public class CubeLogic : MonoBehaviour {
 				OnEntry = true;
 				state = CubeState.CUBE_IDLE;
 
-				ParticleSystem go;
-				go = (ParticleSystem)Instantiate(destroyparticles, transform.position, Quaternion.identity);
-				go.Emit(go.particleCount * GameObject.Find("GameObject").GetComponent<GameLogic>().combonumber * 10);
+				ParticleSystem particles;
+				particles = (ParticleSystem)Instantiate(destroyparticles, transform.position, Quaternion.identity);
+				particles.Emit(particles.particleCount * GameObject.Find("GameObject").GetComponent<GameLogic>().combonumber * 10);
 
 				gameObject.active = false;
 			}

@@ -1824,10 +1824,10 @@ public class GameLogic : MonoBehaviour
 				}
 				if (i > 0) 
 				{
-						int matchingcolour = grid[GetIndex(0, i-1, k)];
+						int previouscell = grid[GetIndex(0, i-1, k)];
 						int currentcell = grid[GetIndex(0, i, k)];
 						
-						if (stack[matchingcolour].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
+						if (stack[previouscell].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
 						{
 							matchcount+=1;
 							if (matchcount >= 2)
@@ -1861,10 +1861,10 @@ public class GameLogic : MonoBehaviour
 				}
 				if (i > 0) 
 				{
-						int matchingcolour = grid[GetIndex(k, i-1, 0)];
+						int previouscell = grid[GetIndex(k, i-1, 0)];
 						int currentcell = grid[GetIndex(k, i, 0)];
 						
-						if (stack[matchingcolour].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
+						if (stack[previouscell].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
 						{
 							matchcount+=1;
 							if (matchcount >= 2)
@@ -1916,14 +1916,14 @@ public class GameLogic : MonoBehaviour
 			{
 				if (j > 0) 
 				{
-					int matchingcolour = grid[samplelayer[i*(samplelayerwidth) + (j-1)]];
+					int previouscell = grid[samplelayer[i*(samplelayerwidth) + (j-1)]];
 					int currentcell = grid[samplelayer[i*(samplelayerwidth) + j]];
-					if (currentcell == -1 || matchingcolour == -1)
+					if (currentcell == -1 || previouscell == -1)
 					{
 						matchcount = 0;
 						index = samplelayer[i * (samplelayerwidth) + j];
 					}
-					else if (stack[matchingcolour].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
+					else if (stack[previouscell].GetComponent<CubeLogic>().cubecolour == stack[currentcell].GetComponent<CubeLogic>().cubecolour)
 					{
 						matchcount+=1;
 						if (matchcount >= 2)
